@@ -90,9 +90,13 @@ namespace UnityEngine
                 delayed.Remove(d);
                 Object.Destroy(d.obj);
             }
+            // As in Unity, OnGUI runs for the input event, where a queued click lands, then for the
+            // repaint, which is what the frame draws.
             GUI.BeginFrame();
             Each("OnGUI");
             GUI.EndFrame();
+            GUI.BeginFrame();
+            Each("OnGUI");
             Input.down.Clear();
             if (pendingLevel >= 0) Load();
         }

@@ -61,6 +61,10 @@ public class GUIScript : UFEUpdate {
 	}
 
 	private void OnGameBegins (CharacterInfo player1, CharacterInfo player2, StageOptions stage) {
+		this.player1 = player1;
+		this.player2 = player2;
+		player1TotalLife = player1.lifePoints;
+		player2TotalLife = player2.lifePoints;
 		mainAlertLocation = new Vector2(.5f, .6f);
 
 		if (UFE.config.roundOptions.hasTimer) {

@@ -29,8 +29,7 @@ public class gameplay : MonoBehaviour
     public GameObject FourBtnsInput;
     void Awake()
     {
-        // These handlers are added but never removed in this class, so each new instance adds
-        // another set to the static UFE events.
+        // The static UFE events outlive this instance, so OnDestroy removes these handlers again.
         UFE.OnGameEnds += OnGameEnds;
         UFE.OnRoundBegins += OnRoundBegins;
         UFE.OnRoundEnds += OnRoundEnds;
@@ -83,17 +82,18 @@ public class gameplay : MonoBehaviour
         }
     }
     /// <summary>
-    /// Each call instantiates a new pad without destroying the previous one held in
-    /// UFE.controlFreakPrefab.
+    /// Each call destroys the pad held in UFE.controlFreakPrefab and instantiates a new one.
     /// </summary>
     public void SixBtns()
     {
         UFE.config.inputOptions.controlFreakPrefab = SixBtnsInput;
+        Destroy(UFE.controlFreakPrefab);
         UFE.controlFreakPrefab = (GameObject)Instantiate(UFE.config.inputOptions.controlFreakPrefab);
     }
     public void FourBtns()
     {
         UFE.config.inputOptions.controlFreakPrefab = FourBtnsInput;
+        Destroy(UFE.controlFreakPrefab);
         UFE.controlFreakPrefab = (GameObject)Instantiate(UFE.config.inputOptions.controlFreakPrefab);
     }
     void OnRoundBegins(int round)
@@ -243,6 +243,8 @@ public class gameplay : MonoBehaviour
         GameManager.Instance.isGameEnds = false;
         GameManager.Instance.isRoundEnds = false;
         GameManager.Instance.isReplay = true;
+        GameManager.Instance.player1Rounds = 0;
+        GameManager.Instance.player2Rounds = 0;
         
         // Cancels the increment made in OnGameEnds so the replay runs the same stage, never below
         // zero.
@@ -363,14 +365,20 @@ public class gameplay : MonoBehaviour
         UFE.config.p2Image = P2Image;
         // Resets the round counter so the next match starts from round zero.
         UFE.config.currentRound = 0;
+        UFE.OnGameEnds -= OnGameEnds;
+        UFE.OnRoundBegins -= OnRoundBegins;
+        UFE.OnRoundEnds -= OnRoundEnds;
+        UFE.OnNewAlert -= OnNewAlert;
+        UFE.OnTimer -= OnTimer;
     }
 	public void select4BtnControl()
 	{
 		GameObject.Find ("Select4Btns").GetComponent<Image> ().sprite = Resources.Load<Sprite>("select_button");
 		GameObject.Find ("Select6Btns").GetComponent<Image> ().sprite = Resources.Load<Sprite>("unselect_button");
-		// A new pad is made only when the choice changes; the old instance is not destroyed here.
+		// A new pad replaces the old one only when the choice changes.
 		if (UFE.config.inputOptions.controlFreakPrefab != FourBtnsInput) {
 			UFE.config.inputOptions.controlFreakPrefab = FourBtnsInput;
+			Destroy (UFE.controlFreakPrefab);
 			UFE.controlFreakPrefab = (GameObject)Instantiate (UFE.config.inputOptions.controlFreakPrefab);
 
 			// The new pad starts with children 1 and 5 hidden, the same state Pause leaves it in.
@@ -386,6 +394,7 @@ public class gameplay : MonoBehaviour
 		GameObject.Find ("Select4Btns").GetComponent<Image> ().sprite = Resources.Load<Sprite>("unselect_button");
 		if (UFE.config.inputOptions.controlFreakPrefab != SixBtnsInput) {
 			UFE.config.inputOptions.controlFreakPrefab = SixBtnsInput;
+			Destroy (UFE.controlFreakPrefab);
 			UFE.controlFreakPrefab = (GameObject)Instantiate (UFE.config.inputOptions.controlFreakPrefab);
 			UFE.controlFreakPrefab.transform.GetChild(0).transform.GetChild(0).transform.GetChild(1).gameObject.SetActive(false);
 			UFE.controlFreakPrefab.transform.GetChild(0).transform.GetChild(0).transform.GetChild(5).gameObject.SetActive(false);

@@ -1,0 +1,47 @@
+using MoreMountains.CorgiEngine;
+using MoreMountains.Tools;
+using UnityEngine;
+using Xunit;
+
+public class HelperTests : Play
+{
+    public class Humble : PersistentHumbleSingleton<Humble> { }
+
+    [Fact]
+    public void PlayerPreFXStoresBoolsAsOneAndZero()
+    {
+        PlayerPreFX.SetBool("on", true);
+        PlayerPreFX.SetBool("off", false);
+        Assert.Equal((1, 0), (PlayerPrefs.GetInt("on"), PlayerPrefs.GetInt("off")));
+        Assert.True(PlayerPreFX.GetBool("on"));
+        Assert.False(PlayerPreFX.GetBool("off", true));
+        Assert.True(PlayerPreFX.GetBool("missing", true));
+        Assert.False(PlayerPreFX.GetBool("missing"));
+    }
+
+    [Fact]
+    public void PersistentSingletonKeepsTheFirstAndDestroysLaterCopies()
+    {
+        var manager = GameManager.Instance;
+        var sound = SoundManager.Instance;
+        Run("click Play", "click Arcade", "click Start", "click Pause", "click Home", "wait 0.02");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Same(manager, GameManager.Instance);
+        Assert.Same(sound, SoundManager.Instance);
+        Assert.Single(Object.FindObjectsOfType<SoundManager>());
+        Assert.Single(Object.FindObjectsOfType<GameManager>());
+    }
+
+    [Fact]
+    public void PersistentHumbleSingletonLetsTheNewestReplaceOlderOnes()
+    {
+        var first = new GameObject("first").AddComponent<Humble>();
+        Assert.Same(first, Humble.Instance);
+        Run("wait 0.1");
+        var second = new GameObject("second").AddComponent<Humble>();
+        Assert.True(first == null);
+        Assert.Same(second, Humble.Instance);
+        Run("click Play", "click Arcade");
+        Assert.Same(second, Humble.Instance);
+    }
+}

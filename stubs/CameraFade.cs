@@ -28,7 +28,9 @@ public class CameraFade : MonoBehaviour
 
     void Update()
     {
-        if (!fading || (elapsed += Time.deltaTime) < 0) return;
+        if (!fading) return;
+        elapsed += Time.deltaTime;
+        if (elapsed < 0) return;
         float done = Mathf.Clamp01(elapsed / duration);
         alpha = from + (to - from) * done;
         if (done < 1) return;

@@ -122,7 +122,7 @@ public class MenuTests : Play
         Assert.Single(Object.FindObjectsOfType<SoundManager>());
         Assert.True(SoundManager.Instance.GetComponent<AudioSource>().isPlaying);
         shown = Run("click SoundBtn");
-        Assert.DoesNotContain("(playing)", shown.Split("GameManager")[0].Replace("click (playing)", ""));
+        Assert.DoesNotContain("(playing)", shown);
         Assert.Contains("SoundBtn [sound_on", shown);
         Assert.False(Game.isMusic);
     }

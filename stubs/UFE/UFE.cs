@@ -51,15 +51,21 @@ public class UFE : MonoBehaviour
         player1Controls = new ControlsScript();
         player2Controls = new ControlsScript { opControlsScript = player1Controls };
         player1Controls.opControlsScript = player2Controls;
-        player1.currentLifePoints = player1.lifePoints;
-        player2.currentLifePoints = player2.lifePoints;
-        timer = config.roundOptions.timer;
+        Refill();
         round = 1;
         if (config.inputOptions.controlFreakPrefab != null && controlFreakPrefab == null)
             controlFreakPrefab = (GameObject)Instantiate(config.inputOptions.controlFreakPrefab);
         gameRunning = roundPending = true;
         roundRunning = false;
         OnGameBegin?.Invoke(player1, player2, null);
+    }
+
+    /// <summary>Both fighters to full life and the timer to its start.</summary>
+    static void Refill()
+    {
+        player1.currentLifePoints = player1.lifePoints;
+        player2.currentLifePoints = player2.lifePoints;
+        timer = config.roundOptions.timer;
     }
 
     public static void EndGame() => gameRunning = roundPending = roundRunning = false;
@@ -72,9 +78,7 @@ public class UFE : MonoBehaviour
         {
             roundPending = false;
             roundRunning = true;
-            player1.currentLifePoints = player1.lifePoints;
-            player2.currentLifePoints = player2.lifePoints;
-            timer = config.roundOptions.timer;
+            Refill();
             OnRoundBegins?.Invoke(round);
             OnNewAlert?.Invoke("Round " + round, null);
         }

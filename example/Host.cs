@@ -36,6 +36,7 @@ public static class Host
         UnityEngine.Object.DontDestroyOnLoad(assets);
         UFE.config.inputOptions.controlFreakPrefab = sixBtnsInput = Pad("SixBtnsInput", assets);
         fourBtnsInput = Pad("FourBtnsInput", assets);
+        UFE.config.fontOptions = new[] { new FontOptions { fontPrefab = Node("Font", assets).AddComponent<GUIText>().gameObject } };
         Engine.scenes[1] = BuildMenu;
         Engine.scenes[2] = BuildFight;
         Application.LoadLevel(1);
@@ -123,6 +124,7 @@ public static class Host
         if (!o || !o.activeSelf) return;
         text.Append(' ', 2 * depth).Append(o.name);
         if (o.GetComponent<Text>() is Text label) text.Append(" \"" + label.text + "\"");
+        if (o.GetComponent<GUIText>() is GUIText guiText) text.Append(" \"" + guiText.text + "\"");
         if (o.GetComponent<Image>() is Image image) text.Append(FormattableString.Invariant($" [{image.sprite?.name}, fill {image.fillAmount:0.##}]"));
         if (o.GetComponent<AudioSource>()?.isPlaying == true) text.Append(" (playing)");
         text.AppendLine();

@@ -60,6 +60,19 @@ public class GUIScript : UFEUpdate {
 		UFE.OnInput += OnInput;
 	}
 
+	void OnDestroy() {
+		UFE.OnGameBegin -= OnGameBegins;
+		UFE.OnGameEnds -= OnGameEnds;
+		UFE.OnRoundBegins -= OnRoundBegins;
+		UFE.OnRoundEnds -= OnRoundEnds;
+		UFE.OnLifePointsChange -= OnLifePointsChange;
+		UFE.OnNewAlert -= OnNewAlert;
+		UFE.OnHit -= OnHit;
+		UFE.OnMove -= OnMove;
+		UFE.OnTimer -= OnTimer;
+		UFE.OnInput -= OnInput;
+	}
+
 	private void OnGameBegins (CharacterInfo player1, CharacterInfo player2, StageOptions stage) {
 		this.player1 = player1;
 		this.player2 = player2;
@@ -69,6 +82,7 @@ public class GUIScript : UFEUpdate {
 
 		if (UFE.config.roundOptions.hasTimer) {
 			Vector2 timerLocation = new Vector2(.5f,.96f);
+			timerGO = CreateText(UFE.config.roundOptions.timer.ToString(), UFE.config.guiOptions.timerFont, 1, timerLocation, TextAnchor.UpperCenter);
 		}
 
 		isRunning = true;
@@ -141,7 +155,7 @@ public class GUIScript : UFEUpdate {
 	
 	private void OnRoundEnds(CharacterInfo winner, CharacterInfo loser) {
 		// A round that is not won by player1, a draw included, is counted for player 2.
-		if (winner.Equals(player1)) {
+		if (winner == player1) {
 			player1Rounds++;
 		}else{
 			player2Rounds++;

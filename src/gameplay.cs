@@ -98,6 +98,7 @@ public class gameplay : MonoBehaviour
     }
     void OnRoundBegins(int round)
     {
+        GameManager.Instance.isRoundEnds = false;
 
         // Portraits come from UFE.config because this script's own fields may point at objects
         // from an earlier scene.
@@ -198,11 +199,11 @@ public class gameplay : MonoBehaviour
         {
 
             // isRoundEnds stops a repeated round-end event from counting the same round twice;
-            // restart and nextLevel clear it.
+            // each round's begin clears it.
             if (!GameManager.Instance.isRoundEnds)
             {
                 GameManager.Instance.isRoundEnds = true;
-                if (winner.Equals(UFE.config.player1Character))
+                if (winner == UFE.config.player1Character)
                 {
                     print("Player 1 wins " + UFE.GetPlayer1ControlsScript().opControlsScript.roundsWon);
                      GameManager.Instance.player1Rounds++;
@@ -240,16 +241,19 @@ public class gameplay : MonoBehaviour
         UFE.EndGame();
         failureDialog.SetActive(false);
         completionDialog.SetActive(false);
-        GameManager.Instance.isGameEnds = false;
         GameManager.Instance.isRoundEnds = false;
         GameManager.Instance.isReplay = true;
         GameManager.Instance.player1Rounds = 0;
         GameManager.Instance.player2Rounds = 0;
         
-        // Cancels the increment made in OnGameEnds so the replay runs the same stage, never below
-        // zero.
-        if(GameManager.Instance.currentLevel>0)
+        // Cancels the increments made in OnGameEnds so the replay runs the same stage against the
+        // same opponent; a restart from the pause dialog has none to cancel.
+        if(GameManager.Instance.isGameEnds && GameManager.Instance.currentLevel>0)
+        {
             GameManager.Instance.currentLevel--;
+            GameManager.Instance.selectedEnemy--;
+        }
+        GameManager.Instance.isGameEnds = false;
         Application.LoadLevel(Application.loadedLevel);
         
 
@@ -291,7 +295,7 @@ public class gameplay : MonoBehaviour
         // The touch pad is destroyed so it cannot take input over the dialog.
         Destroy(UFE.controlFreakPrefab);
         
-        if (winner.Equals(UFE.config.player1Character))
+        if (winner == UFE.config.player1Character)
         {
             print("Player1 wins");
 
@@ -304,9 +308,9 @@ public class gameplay : MonoBehaviour
             completionDialog.transform.Find("P1").GetComponent<Image>().SetNativeSize();
             completionDialog.transform.Find("P2").GetComponent<Image>().SetNativeSize();
             
-            // The last round's star is lit here as well, in addition to what OnRoundEnds may have
-            // lit.
-            GameManager.Instance.player1Rounds++;
+            // The last round is counted here unless OnRoundEnds already counted it.
+            if (!GameManager.Instance.isRoundEnds)
+                GameManager.Instance.player1Rounds++;
             for (int i = 0; i < GameManager.Instance.player1Rounds; i++)
             {
                 GameObject.Find("P1Stars").transform.GetChild(i).gameObject.SetActive(true);
@@ -330,7 +334,8 @@ public class gameplay : MonoBehaviour
         {
             print("Player wins name " + UFE.config.player2Character.name);
             
-            GameManager.Instance.player2Rounds++;
+            if (!GameManager.Instance.isRoundEnds)
+                GameManager.Instance.player2Rounds++;
             for (int i = 0; i < GameManager.Instance.player2Rounds; i++)
             {
                 GameObject.Find("P2Stars").transform.GetChild(i).gameObject.SetActive(true);

@@ -81,6 +81,8 @@ public class FightTests : Play
         Run("click Play", "click VS", "click VSStart", "hit 2 1000", "wait 0.1");
         Assert.True(Shown("P2Stars") && GameObject.Find("P2Stars").transform.GetChild(0).gameObject.activeSelf);
         Assert.False(GameObject.Find("P2Stars").transform.GetChild(1).gameObject.activeSelf);
+        Run("hit 1 1000", "wait 0.1");
+        Assert.True(GameObject.Find("P1Stars").transform.GetChild(0).gameObject.activeSelf);
         Host.Start();
         Run("click Play", "click Knockout", "click Start", "hit 1 1000", "wait 0.1");
         Assert.Equal(0, Game.player1Rounds);
@@ -94,6 +96,7 @@ public class FightTests : Play
         Assert.Contains("CompletionDialog", shown);
         Assert.Contains("P1 [3,", shown);
         Assert.Contains("P2 [lose/1,", shown);
+        Assert.Contains("P1Stars\n      Star1\n      Star2\n    P2Stars", shown);
         Assert.True(Shown("Next"));
         Assert.Equal(2, PlayerPrefs.GetInt("PlayingCounter"));
         Assert.Equal((1, 1), (Game.currentLevel, Game.selectedEnemy));
@@ -110,7 +113,7 @@ public class FightTests : Play
         Run("click Play", "click VS", "click VSStart");
         Win();
         Assert.False(Shown("Next"));
-        Run("click Restart", "click VSStart");
+        Assert.Contains("Player2Name \"Fighter 1\"", Run("click Restart", "click VSStart"));
         Win();
         Assert.True(Shown("CompletionDialog"));
         Assert.False(Shown("Next"));
@@ -145,6 +148,9 @@ public class FightTests : Play
         shown = Run("click Restart", "wait 0.02", "hit 1 1000", "wait 0.1");
         Assert.Contains("Player2Name \"Fighter 2\"", shown);
         Assert.Contains("P1Stars\n      Star1\n    P2Stars", shown);
+        shown = Run("click Pause", "click Restart", "wait 0.02");
+        Assert.False(Shown("ArcadePanel"));
+        Assert.Contains("Player2Name \"Fighter 2\"", shown);
         Run("click Pause", "click Home", "wait 0.02");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal(1, Time.timeScale);

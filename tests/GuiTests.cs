@@ -29,15 +29,18 @@ public class GuiTests : Play
     [Fact]
     public void LifeBarsDrainTowardLifeAndRoundsGetMarkers()
     {
-        Arcade(3);
+        Assert.Contains("Font(Clone) \"99\"", Arcade(3));
         Run("hit 1 300");
         Assert.Contains("  group (10, 10, 475.2, 20)", Drawn("group (10, 10"));
         Run("wait 1");
         Assert.Equal(new[] { "group (10, 10, 480, 20)", "group (10, 10, 336, 20)" }, Drawn("group (10, 10").Select(d => d.Trim()));
+        Assert.Contains("Font(Clone) \"98\"", Host.Show());
         Run("hit 1 1000", "wait 0.1");
         Assert.Equal(new[] { "texture roundWon (520, 50, 30, 30)" }, Drawn("texture roundWon").Select(d => d.Trim()));
         Run("hit 2 1000", "wait 0.1");
         Assert.Contains("texture roundWon (700, 50, 30, 30)", Drawn("texture roundWon").Select(d => d.Trim()));
+        Run("click Pause", "click Restart", "click Start");
+        Assert.Single(Engine.objects, o => o && o.name == "Font(Clone)");
     }
 
     [Fact]

@@ -6,6 +6,8 @@ using Xunit;
 public class HelperTests : Play
 {
     public class Humble : PersistentHumbleSingleton<Humble> { }
+    public class Early : PersistentSingleton<Early> { }
+    public class Reader : MonoBehaviour { void Awake() => _ = Early.Instance; }
 
     [Fact]
     public void PlayerPreFXStoresBoolsAsOneAndZero()
@@ -30,6 +32,14 @@ public class HelperTests : Play
         Assert.Same(sound, SoundManager.Instance);
         Assert.Single(Object.FindObjectsOfType<SoundManager>());
         Assert.Single(Object.FindObjectsOfType<GameManager>());
+        // Read by another script's Awake before its own Awake runs, it still lives on.
+        Engine.scenes[3] = () => { new GameObject("Reader").AddComponent<Reader>(); new GameObject("Early").AddComponent<Early>(); };
+        Application.LoadLevel(3);
+        Run("wait 0.02");
+        var early = Early.Instance;
+        Application.LoadLevel(1);
+        Run("wait 0.02");
+        Assert.True(early != null && early == Early.Instance);
     }
 
     [Fact]

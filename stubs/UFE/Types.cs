@@ -43,7 +43,7 @@ public class GUIOptions
     public Texture2D roundWonMarker;
     public GUIBarOptions lifeBarOptions1, lifeBarOptions2, gaugeBarOptions1, gaugeBarOptions2;
     public bool hasGauge;
-    public FontId alertFont;
+    public FontId alertFont, timerFont;
 }
 
 public class GUIBarOptions

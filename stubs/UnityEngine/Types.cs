@@ -73,7 +73,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
     public enum KeyCode { Return = 13, Escape = 27 }
-    public enum TextAnchor { UpperLeft, MiddleCenter }
+    public enum TextAnchor { UpperLeft, UpperCenter, MiddleCenter }
     public enum TextAlignment { Left, Center }
     public enum ScaleMode { StretchToFill, ScaleAndCrop }
 

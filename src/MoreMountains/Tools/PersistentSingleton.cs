@@ -35,14 +35,14 @@ namespace MoreMountains.Tools
         }
 
         //
-        // if no instance exists yet, this becomes the instance and is kept across scene loads;
-        // otherwise this duplicate is destroyed
+        // if no instance exists yet, or Instance already found this one, it is kept across scene
+        // loads; otherwise this duplicate is destroyed
         //
         protected virtual void Awake()
         {
             // The first instance wins and persists; any later copy in a loaded scene destroys its
             // whole GameObject.
-            if (_instance == null)
+            if (_instance == null || _instance == this)
             {
                 _instance = this as T;
 			    DontDestroyOnLoad(transform.gameObject);

@@ -650,14 +650,14 @@ public class GUIScript : UFEUpdate {
 	/// The scale multiplies the prefab's own scale. A missing font prefab is only logged, and the
 	/// instantiate after it still runs.
 	/// </summary>
-	private GameObject CreateText(string txt, FontId fontId, float size, Vector3 newPosition, TextAnchor newAchor) { 
+	private GameObject CreateText(string txt, FontId fontId, float size, Vector3 newPosition, TextAnchor newAnchor) { 
 		FontOptions font = UFE.GetFont(fontId);
 		
 		if (font.fontPrefab == null) {
 			Debug.LogError("Font prefab not found! Make sure you have all font prefabs set in the Global Editor");
 		}
 		GameObject newTextGO = (GameObject)Instantiate(font.fontPrefab, newPosition, Quaternion.identity);
-		newTextGO.GetComponent<GUIText>().anchor = newAchor;
+		newTextGO.GetComponent<GUIText>().anchor = newAnchor;
 		newTextGO.GetComponent<GUIText>().alignment = TextAlignment.Center;
 		newTextGO.GetComponent<GUIText>().text = txt;
 		newTextGO.transform.localScale *= size;

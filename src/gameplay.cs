@@ -65,7 +65,7 @@ public class gameplay : MonoBehaviour
         Timer.text = UFE.config.roundOptions.timer.ToString();
         // Health is shown as a 0..1 fill ratio; if both life values are integer types the division
         // truncates, e.g. 50/100 gives 0, so the bar only reads full or empty.
-        player1LifeBar.fillAmount = ((UFE.config.player1Character.currentLifePoints / UFE.config.player1Character.lifePoints));
+        player1LifeBar.fillAmount = (UFE.config.player1Character.currentLifePoints / UFE.config.player1Character.lifePoints);
         player2LifeBar.fillAmount = (UFE.config.player2Character.currentLifePoints / UFE.config.player2Character.lifePoints);
 
       // Compares prefab references, so this only holds when the config still points at this
@@ -114,7 +114,7 @@ public class gameplay : MonoBehaviour
     void Update()
     {
         // Refreshed every frame instead of on a damage event.
-        player1LifeBar.fillAmount = ((UFE.config.player1Character.currentLifePoints / UFE.config.player1Character.lifePoints));
+        player1LifeBar.fillAmount = (UFE.config.player1Character.currentLifePoints / UFE.config.player1Character.lifePoints);
         player2LifeBar.fillAmount = (UFE.config.player2Character.currentLifePoints / UFE.config.player2Character.lifePoints);
     }
     void OnTimer(float timer)

@@ -10,7 +10,7 @@ public class PlayerPreFX {
 	
 	static public bool GetBool (string name){
 		// Any stored value other than 1, including a missing key read as 0, gives false.
-		return PlayerPrefs.GetInt (name) == 1 ? true : false;
+		return PlayerPrefs.GetInt (name) == 1;
 	}
 	
 	//Gets the bool and checks if the playerpref exists first

@@ -18,6 +18,6 @@ public class HighLighter : MonoBehaviour
     public void highlightSekected()
     {
         highligter.transform.parent = this.gameObject.transform;
-        highligter.transform.localPosition = new Vector3(0, 0, 0);
+        highligter.transform.localPosition = Vector3.zero;
     }
 }

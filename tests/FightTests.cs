@@ -100,7 +100,7 @@ public class FightTests : Play
         Assert.True(Shown("Next"));
         Assert.Equal(2, PlayerPrefs.GetInt("PlayingCounter"));
         Assert.Equal((1, 1), (Game.currentLevel, Game.selectedEnemy));
-        shown = Run("click Restart", "click Start");
+        Run("click Restart", "click Start");
         shown = Win(2);
         Assert.Contains("FailureDialog", shown);
         Assert.Contains("P1 [lose/3,", shown);
